@@ -3,6 +3,8 @@ using System.Web.UI;
 
 public partial class _Default : Page
 {
+    string jurrooo;
+
     protected void DropDownList2_SelectedIndexChanged(object sender, EventArgs e)
     {
         Session["pepe"] = 0;
