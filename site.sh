@@ -82,6 +82,6 @@ if [ "$mode" = test ]; then
         REGISTER_DB="Host=localhost;Database=$db;Username=$db_user;Password=$db_password" \
         dotnet test tests/Register.Tests.csproj -nologo
 else
-    echo "The register is served at http://localhost:$port/; Ctrl-C stops it."
+    echo "The register is served at http://localhost:$port/: sign in first at http://localhost:$port/Login.aspx. Ctrl-C stops it."
     wait
 fi

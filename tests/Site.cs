@@ -11,17 +11,64 @@ public sealed class Browser
 
     readonly HttpClient client = new(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = Url };
 
+    Uri address = Url;
+
     public string Page { get; private set; } = "";
 
     public async Task<string> Get(string path)
     {
-        Page = await client.GetStringAsync(path);
+        await Read(await client.GetAsync(path));
         return Page;
+    }
+
+    // Signs in on the sign-in page, which goes on to the register.
+    public async Task SignIn(string user)
+    {
+        await Get("Login.aspx");
+        await Send(("SignInButton", "Войти"), ("UserName", user));
+    }
+
+    // Picks an option of a drop-down; one that is already picked is left for another first, as a user must.
+    public async Task Change(string select, string value)
+    {
+        if (Selected(select) == value)
+            await Send(("__EVENTTARGET", select), (select, Options(select).First(option => option != value)));
+        await Send(("__EVENTTARGET", select), (select, value));
+    }
+
+    // Posts the page's form back, its hidden fields and drop-downs as they stand, with the given fields changed.
+    public async Task<HttpResponseMessage> Send(params (string Name, string Value)[] changes)
+    {
+        var fields = new Dictionary<string, string>();
+        foreach (Match input in Regex.Matches(Page, "<input type=\"hidden\" name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\""))
+            fields[input.Groups[1].Value] = WebUtility.HtmlDecode(input.Groups[2].Value);
+        foreach (Match select in Regex.Matches(Page, "<select name=\"([^\"]*)\""))
+            fields[select.Groups[1].Value] = Selected(select.Groups[1].Value);
+        foreach (var (name, value) in changes)
+            fields[name] = value;
+        var action = Regex.Match(Page, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value;
+        var response = await client.PostAsync(new Uri(address, WebUtility.HtmlDecode(action)), new FormUrlEncodedContent(fields));
+        await Read(response);
+        return response;
+    }
+
+    async Task Read(HttpResponseMessage response)
+    {
+        response.EnsureSuccessStatusCode();
+        address = response.RequestMessage!.RequestUri!;
+        if (response.Content.Headers.ContentType?.MediaType == "text/html")
+            Page = await response.Content.ReadAsStringAsync();
     }
 
     // The options of a drop-down, and the one selected.
     public List<string> Options(string select) =>
         Regex.Matches(SelectBlock(select), "<option[^>]*value=\"([^\"]*)\"").Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+
+    public string Selected(string select)
+    {
+        var selected = Regex.Match(SelectBlock(select), "<option selected=\"selected\" value=\"([^\"]*)\"");
+        return selected.Success ? WebUtility.HtmlDecode(selected.Groups[1].Value) : Options(select).FirstOrDefault() ?? "";
+    }
 
     string SelectBlock(string select) =>
         Regex.Match(Page, "<select name=\"" + select + "\".*?</select>", RegexOptions.Singleline).Value;
@@ -38,6 +85,38 @@ public static class Db
 
     // A number no earlier run has used, for organisations and documents.
     public static int Number() => Random.Shared.Next(1_000_000, int.MaxValue);
+
+    // An organisation, named for this run; gives back its name and rekv.nn.
+    public static (string Name, int Number) Organisation(string name)
+    {
+        var organisation = (Name: "Org " + Run + " " + name, Number: Number());
+        Exec("INSERT INTO rekv (nn, naim) VALUES ($1, $2)", organisation.Number, organisation.Name);
+        return organisation;
+    }
+
+    // A user in login9, named for this run; gives back his name.
+    public static string User(string name, bool? viv, string parent = "")
+    {
+        name = name + " " + Run;
+        Exec("INSERT INTO login9 (key, text, parent, viv) VALUES ($1, $2, $3, $4)", "k " + name, name, parent, viv);
+        return name;
+    }
+
+    // A document of register vx, ish or vnu, its nmestonah the marker to look for; gives back its number.
+    public static int Document(string table, int org, string marker, params (string Column, object Value)[] more)
+    {
+        var number = Number();
+        var columns = new Dictionary<string, object>
+        {
+            [table == "vx" ? "nom" : "nomis"] = number, ["org"] = org, ["nmestonah"] = marker, ["datt0"] = "01.12.2026",
+            [table == "vx" ? "dkk0" : "dsk0"] = "", [table == "vx" ? "dsnk0" : "datisp0"] = "",
+        };
+        foreach (var (column, value) in more)
+            columns[column] = value;
+        Exec($"INSERT INTO {table} ({string.Join(", ", columns.Keys)}) VALUES ({string.Join(", ", columns.Keys.Select((_, i) => "$" + (i + 1)))})",
+            columns.Values.ToArray());
+        return number;
+    }
 
     public static void Exec(string sql, params object?[] values)
     {
