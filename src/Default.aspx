@@ -50,18 +50,42 @@
             </SelectParameters>
         </asp:SqlDataSource>
         <asp:Panel ID="Panel3" runat="server">
-            <asp:GridView ID="GridView1" runat="server" DataSourceID="SqlDataSource1">
+            <asp:GridView ID="GridView1" runat="server" DataSourceID="SqlDataSource1" OnRowCommand="GridView_RowCommand">
+                <Columns>
+                    <asp:TemplateField>
+                        <ItemTemplate>
+                            <asp:LinkButton ID="LinkButton1" runat="server" CommandName="Pick" CommandArgument='<%# Eval("nom") %>' Text="Выбрать" />
+                        </ItemTemplate>
+                    </asp:TemplateField>
+                </Columns>
             </asp:GridView>
-            <asp:GridView ID="GridView2" runat="server" DataSourceID="SqlDataSource2" Visible="False">
+            <asp:GridView ID="GridView2" runat="server" DataSourceID="SqlDataSource2" Visible="False" OnRowCommand="GridView_RowCommand">
+                <Columns>
+                    <asp:TemplateField>
+                        <ItemTemplate>
+                            <asp:LinkButton ID="LinkButton1" runat="server" CommandName="Pick" CommandArgument='<%# Eval("nomis") %>' Text="Выбрать" />
+                        </ItemTemplate>
+                    </asp:TemplateField>
+                </Columns>
             </asp:GridView>
-            <asp:GridView ID="GridView3" runat="server" DataSourceID="SqlDataSource3" Visible="False">
+            <asp:GridView ID="GridView3" runat="server" DataSourceID="SqlDataSource3" Visible="False" OnRowCommand="GridView_RowCommand">
+                <Columns>
+                    <asp:TemplateField>
+                        <ItemTemplate>
+                            <asp:LinkButton ID="LinkButton1" runat="server" CommandName="Pick" CommandArgument='<%# Eval("nomis") %>' Text="Выбрать" />
+                        </ItemTemplate>
+                    </asp:TemplateField>
+                </Columns>
             </asp:GridView>
         </asp:Panel>
         <asp:Panel ID="Panel4" runat="server" Visible="False">
+            <asp:Button ID="Button4" runat="server" Text="Файл" OnClick="SaveFileFSFile" />
         </asp:Panel>
         <asp:Panel ID="Panel5" runat="server" Visible="False">
+            <asp:Button ID="Button5" runat="server" Text="Файл" OnClick="SaveFileFS1File" />
         </asp:Panel>
         <asp:Panel ID="Panel6" runat="server" Visible="False">
+            <asp:Button ID="Button6" runat="server" Text="Файл" OnClick="SaveFileFS2File" />
         </asp:Panel>
     </form>
 </body>

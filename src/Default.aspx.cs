@@ -153,4 +153,13 @@ public partial class _Default : Page
         jurrooo = DropDownList2.SelectedValue;
         Session["orgaa"] = jurrooo;
     }
+
+    // A document picked in one of the grids: its number for the download, and the panel of its register.
+    protected void GridView_RowCommand(object sender, System.Web.UI.WebControls.GridViewCommandEventArgs e)
+    {
+        Session["nfnf"] = Convert.ToDecimal(e.CommandArgument);
+        Panel4.Visible = sender == GridView1;
+        Panel5.Visible = sender == GridView2;
+        Panel6.Visible = sender == GridView3;
+    }
 }

@@ -35,7 +35,13 @@ public partial class _Default
 
     protected global::System.Web.UI.WebControls.Panel Panel4;
 
+    protected global::System.Web.UI.WebControls.Button Button4;
+
     protected global::System.Web.UI.WebControls.Panel Panel5;
 
+    protected global::System.Web.UI.WebControls.Button Button5;
+
     protected global::System.Web.UI.WebControls.Panel Panel6;
+
+    protected global::System.Web.UI.WebControls.Button Button6;
 }

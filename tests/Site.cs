@@ -36,6 +36,13 @@ public sealed class Browser
         await Send(("__EVENTTARGET", select), (select, value));
     }
 
+    // Picks the grid row that holds the given text, through its select link.
+    public Task<HttpResponseMessage> SelectRow(string text)
+    {
+        var row = Regex.Matches(Page, "<tr>.*?</tr>", RegexOptions.Singleline).First(row => row.Value.Contains(text));
+        return Send(("__EVENTTARGET", Regex.Match(row.Value, "__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value));
+    }
+
     // Posts the page's form back, its hidden fields and drop-downs as they stand, with the given fields changed.
     public async Task<HttpResponseMessage> Send(params (string Name, string Value)[] changes)
     {
