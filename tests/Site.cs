@@ -90,7 +90,7 @@ public static class Db
     // A tag for this run, so that the rows of a second run differ from the first's.
     public static readonly string Run = DateTime.UtcNow.Ticks.ToString("x");
 
-    // A number no earlier run has used, for organisations and documents.
+    // A random number, for organisations and documents, unlikely to meet one of an earlier run.
     public static int Number() => Random.Shared.Next(1_000_000, int.MaxValue);
 
     // An organisation, named for this run; gives back its name and rekv.nn.
@@ -102,7 +102,7 @@ public static class Db
     }
 
     // A user in login9, named for this run; gives back his name.
-    public static string User(string name, bool? viv, string parent = "")
+    public static string User(string name, bool viv, string parent = "")
     {
         name = name + " " + Run;
         Exec("INSERT INTO login9 (key, text, parent, viv) VALUES ($1, $2, $3, $4)", "k " + name, name, parent, viv);
