@@ -7,9 +7,7 @@ public class DownloadTests
 {
     static async Task<Browser> Selected(string organisation, string register, string marker)
     {
-        var browser = new Browser();
-        await browser.SignIn(Db.User("archivist", false));
-        await browser.Change("DropDownList2", organisation);
+        var browser = await Browser.SignedIn(Db.User("archivist", false), organisation);
         await browser.Change("DropDownList1", register);
         await browser.SelectRow(marker);
         return browser;

@@ -7,14 +7,6 @@ public class ListTests
 {
     static string Marker(string name) => "m " + Db.Run + " " + name;
 
-    static async Task<Browser> SignedIn(string user, string organisation)
-    {
-        var browser = new Browser();
-        await browser.SignIn(user);
-        await browser.Change("DropDownList2", organisation);
-        return browser;
-    }
-
     [Fact]
     public async Task RegisterShowsItsOwnGrid()
     {
@@ -22,7 +14,7 @@ public class ListTests
         Db.Document("vx", org.Number, Marker("incoming"));
         Db.Document("ish", org.Number, Marker("outgoing"));
         Db.Document("vnu", org.Number, Marker("internal"));
-        var browser = await SignedIn(Db.User("registrar", false), org.Name);
+        var browser = await Browser.SignedIn(Db.User("registrar", false), org.Name);
 
         foreach (var (register, grid, shown) in new[] { ("Исходящие", "GridView2", "outgoing"), ("Внутренние", "GridView3", "internal"), ("Входящие", "GridView1", "incoming") })
         {
@@ -40,7 +32,7 @@ public class ListTests
         var second = Db.Organisation("second");
         Db.Document("vx", first.Number, Marker("of the first"));
         Db.Document("vx", second.Number, Marker("of the second"));
-        var browser = await SignedIn(Db.User("clerk", false), first.Name);
+        var browser = await Browser.SignedIn(Db.User("clerk", false), first.Name);
 
         Assert.Contains(Marker("of the first"), browser.Page);
         Assert.DoesNotContain(Marker("of the second"), browser.Page);
@@ -59,7 +51,7 @@ public class ListTests
         Db.Document("vx", org.Number, Marker("done"), ("ktr", false), ("dsnk0", "05.12.2026"));
         Db.Document("ish", org.Number, Marker("outgoing open"), ("kon", true));
         Db.Document("ish", org.Number, Marker("outgoing done"), ("kon", false), ("datisp0", "05.12.2026"));
-        var browser = await SignedIn(Db.User("controller", false), org.Name);
+        var browser = await Browser.SignedIn(Db.User("controller", false), org.Name);
 
         var cases = new[]
         {
@@ -90,12 +82,12 @@ public class ListTests
         Db.Document("vx", org.Number, Marker("to the company"), ("pop5", company));
         Db.Document("vx", org.Number, Marker("to someone else"), ("pop3", "someone else"));
 
-        var employee = await SignedIn(user, org.Name);
+        var employee = await Browser.SignedIn(user, org.Name);
         Assert.Contains(Marker("to the employee"), employee.Page);
         Assert.Contains(Marker("to the company"), employee.Page);
         Assert.DoesNotContain(Marker("to someone else"), employee.Page);
 
-        var head = await SignedIn(Db.User("head", false, "k " + company), org.Name);
+        var head = await Browser.SignedIn(Db.User("head", false, "k " + company), org.Name);
         Assert.Contains(Marker("to someone else"), head.Page);
     }
 
@@ -107,7 +99,7 @@ public class ListTests
 
         foreach (var name in new[] { "nobody " + Db.Run, "" })
         {
-            var browser = await SignedIn(name, org.Name);
+            var browser = await Browser.SignedIn(name, org.Name);
             await browser.Change("DropDownList3", "Не исполненные");
             Assert.Contains(org.Name, browser.Options("DropDownList2"));
             Assert.DoesNotContain(Marker("unseen"), browser.Page);

@@ -7,8 +7,8 @@ public class RegisterTests
     [Fact]
     public async Task PageListsTheOrganisations()
     {
-        string first = "Org " + Db.Run + " A", second = "Org " + Db.Run + " B";
-        Db.Exec("INSERT INTO rekv (nn, naim) VALUES ($1, $2), ($3, $4)", Db.Number(), first, Db.Number(), second);
+        var first = Db.Organisation("A").Name;
+        var second = Db.Organisation("B").Name;
 
         var browser = new Browser();
         await browser.Get("Default.aspx");

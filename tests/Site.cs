@@ -28,6 +28,15 @@ public sealed class Browser
         await Send(("SignInButton", "Войти"), ("UserName", user));
     }
 
+    // A new browser, signed in, with the organisation picked in DropDownList2.
+    public static async Task<Browser> SignedIn(string user, string organisation)
+    {
+        var browser = new Browser();
+        await browser.SignIn(user);
+        await browser.Change("DropDownList2", organisation);
+        return browser;
+    }
+
     // Picks an option of a drop-down; one that is already picked is left for another first, as a user must.
     public async Task Change(string select, string value)
     {
