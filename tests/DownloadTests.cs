@@ -30,7 +30,7 @@ public class DownloadTests
         var response = await browser.Send((button, "Файл"));
 
         Assert.Equal("attachment", response.Content.Headers.ContentDisposition?.DispositionType);
-        Assert.Equal("letter-" + Db.Run + ".pdf", response.Content.Headers.ContentDisposition?.FileName);
+        Assert.Equal("letter-" + Db.Run + ".pdf", response.Content.Headers.ContentDisposition?.FileNameStar);
         Assert.Equal(bytes, await response.Content.ReadAsByteArrayAsync());
     }
 

@@ -269,7 +269,7 @@ public partial class _Default : System.Web.UI.Page
                         Response.Clear();
                         Response.Buffer = true;
                         Response.ContentType = "application/octet-stream";
-                        Response.AddHeader("content-disposition", "attachment;filename=" + fileName);
+                        Response.AddHeader("content-disposition", "attachment;filename*=UTF-8''" + Uri.EscapeDataString(fileName));
                         Response.Charset = "";
                         Response.Cache.SetCacheability(System.Web.HttpCacheability.NoCache);                        
                         Response.BinaryWrite((byte[])dr.GetValue(0));
@@ -349,7 +349,7 @@ public partial class _Default : System.Web.UI.Page
                         Response.Clear();
                         Response.Buffer = true;
                         Response.ContentType = "application/octet-stream";
-                        Response.AddHeader("content-disposition", "attachment;filename=" + fileName);
+                        Response.AddHeader("content-disposition", "attachment;filename*=UTF-8''" + Uri.EscapeDataString(fileName));
                         Response.Charset = "";
                         Response.Cache.SetCacheability(System.Web.HttpCacheability.NoCache);                        
                         Response.BinaryWrite((byte[])dr.GetValue(0));
@@ -428,7 +428,7 @@ public partial class _Default : System.Web.UI.Page
                         Response.Clear();
                         Response.Buffer = true;
                         Response.ContentType = "application/octet-stream";
-                        Response.AddHeader("content-disposition", "attachment;filename=" + fileName);
+                        Response.AddHeader("content-disposition", "attachment;filename*=UTF-8''" + Uri.EscapeDataString(fileName));
                         Response.Charset = "";
                         Response.Cache.SetCacheability(System.Web.HttpCacheability.NoCache);                        
                         Response.BinaryWrite((byte[])dr.GetValue(0));
