@@ -24,8 +24,12 @@ if ((${#need[@]})); then
 fi
 
 # The database: start PostgreSQL, create the role and database named in Web.config, load the schema
-read -r pg_version pg_cluster _ pg_status _ < <(pg_lsclusters -h | head -n 1)
-[ "$pg_status" = online ] || pg_ctlcluster "$pg_version" "$pg_cluster" start
+read -r pg_version pg_cluster pg_port pg_status _ < <(pg_lsclusters -h | head -n 1)
+if [ "$pg_status" != online ]; then
+    # The cluster is down, so its socket lock is stale (a server killed without shutdown); it would stop the start
+    rm -f "/var/run/postgresql/.s.PGSQL.$pg_port.lock"
+    pg_ctlcluster "$pg_version" "$pg_cluster" start
+fi
 connection=$(grep -o 'connectionString="[^"]*"' src/Web.config | head -n 1 | cut -d'"' -f2)
 setting() { tr ';' '\n' <<< "$connection" | sed -n "s/^$1=//p"; }
 db=$(setting Database) db_user=$(setting Username) db_password=$(setting Password)
