@@ -44,13 +44,11 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
             Panel6.Visible = false;
 
 
-            decimal baas;
             string sks;
             string nns = "не задан";
             var hvis = true;
 
-            baas = 1m;
-            Session["baas"] = baas;
+            Session["baas"] = 1m;
             using (var connection = new NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
             {
                 // Получим компанию и признак администратора подключения

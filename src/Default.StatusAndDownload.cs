@@ -17,13 +17,11 @@ public partial class _Default : System.Web.UI.Page
     {
 
 
-        decimal baass;
         string pruu;
         string pss = "не задан";
         bool asd = true;
         
-        baass = 1;
-        Session["baas"] = baass;
+        Session["baas"] = 1m;
         Session["serr"] = "";
        
         using (var conn = new NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
@@ -43,7 +41,7 @@ public partial class _Default : System.Web.UI.Page
 
                 {
                     Console.WriteLine(dr4.GetString(0) + "\t" +
-                              Convert.ToString(dr4.GetBoolean(1)));
+                              dr4.GetBoolean(1));
                     Session["aab"] = dr4.GetString(0);
                     pss = dr4.GetString(0);
                     asd = dr4.GetBoolean(1);

@@ -3,21 +3,17 @@ using System.Web.UI;
 
 public partial class _Default : Page
 {
-    string jurrooo;
-
     protected void DropDownList2_SelectedIndexChanged(object sender, EventArgs e)
     {
         Session["pepe"] = 0;
         Session["serr"] = "";
         Session["sese"] = "";
         Session["dese"] = 1;
-        decimal bassa;
 
         string keyy;
         string vv = "не задан";
         bool viviv = true;
-        bassa = 1;
-        Session["baas"] = bassa;
+        Session["baas"] = 1m;
 
         using (Npgsql.NpgsqlConnection conn = new Npgsql.NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
         {
@@ -150,8 +146,7 @@ public partial class _Default : Page
         GridView2.DataBind();
         GridView3.DataBind();
         Session["organ"] = "Yes";
-        jurrooo = DropDownList2.SelectedValue;
-        Session["orgaa"] = jurrooo;
+        Session["orgaa"] = DropDownList2.SelectedValue;
     }
 
     // A document picked in one of the grids: its number for the download, and the panel of its register.
