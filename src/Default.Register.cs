@@ -44,9 +44,9 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
             Panel6.Visible = false;
 
 
-            string sks;
-            string nns = "не задан";
-            var hvis = true;
+            string prefix;
+            string parent = "не задан";
+            var viv = true;
 
             Session["baas"] = 1m;
             using (var connection = new NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
@@ -64,8 +64,8 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
                         Console.WriteLine(dr.GetString(0) + "\t" + dr.GetBoolean(1));
                         // Присваевается компания подключения
                         Session["aab"] = dr.GetString(0);
-                        nns = dr.GetString(0);
-                        hvis = dr.GetBoolean(1);
+                        parent = dr.GetString(0);
+                        viv = dr.GetBoolean(1);
                         Session["vivas"] = dr.GetBoolean(1);
                     }
                 }
@@ -79,7 +79,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
                 // Получим префикс головной компании
                 command = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @key and parent = '0_' ;",
                     connection);
-                command.Parameters.AddWithValue("@key", nns);
+                command.Parameters.AddWithValue("@key", parent);
                 dr = command.ExecuteReader();
                 if (dr.HasRows)
                 {
@@ -89,7 +89,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
                         Console.WriteLine(dr.GetString(0) + "\t" + dr.GetString(1));
                         // Присваевается префикс головной компании и префикс компании подключения
                         Session["aad"] = dr.GetString(0);
-                        sks = dr.GetString(0);
+                        prefix = dr.GetString(0);
                     }
                 }
                 else
@@ -124,7 +124,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
 
                 if (DropDownList3.SelectedValue == "Все")
                 {
-                    if (hvis == false)
+                    if (viv == false)
 
                     {
                         SqlDataSource1.SelectCommand =
@@ -147,7 +147,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
 
                 if (DropDownList3.SelectedValue == "Не исполненные")
                 {
-                    if (hvis == false)
+                    if (viv == false)
 
                     {
                         SqlDataSource1.SelectCommand =
@@ -170,7 +170,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
 
                 if (DropDownList3.SelectedValue == "На контроле")
                 {
-                    if (hvis == false)
+                    if (viv == false)
 
                     {
                         SqlDataSource1.SelectCommand =
@@ -193,7 +193,7 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
 
                 if (DropDownList3.SelectedValue == "Исполненные")
                 {
-                    if (hvis == false)
+                    if (viv == false)
 
                     {
                         SqlDataSource1.SelectCommand =

@@ -17,9 +17,9 @@ public partial class _Default : System.Web.UI.Page
     {
 
 
-        string pruu;
-        string pss = "не задан";
-        bool asd = true;
+        string prefix;
+        string parent = "не задан";
+        bool viv = true;
         
         Session["baas"] = 1m;
         Session["serr"] = "";
@@ -43,8 +43,8 @@ public partial class _Default : System.Web.UI.Page
                     Console.WriteLine(dr4.GetString(0) + "\t" +
                               dr4.GetBoolean(1));
                     Session["aab"] = dr4.GetString(0);
-                    pss = dr4.GetString(0);
-                    asd = dr4.GetBoolean(1);
+                    parent = dr4.GetString(0);
+                    viv = dr4.GetBoolean(1);
                     Session["vivas"] = dr4.GetBoolean(1);
                
 
@@ -59,7 +59,7 @@ public partial class _Default : System.Web.UI.Page
             dr4.Close();
 
             NpgsqlCommand command7 = new NpgsqlCommand("SELECT text, parent FROM login9 where key = @key and parent = '0_' ;", conn);
-            command7.Parameters.AddWithValue("key", pss);
+            command7.Parameters.AddWithValue("key", parent);
             NpgsqlDataReader dr7 = command7.ExecuteReader();
 
 
@@ -73,7 +73,7 @@ public partial class _Default : System.Web.UI.Page
                     Console.WriteLine(dr7.GetString(0) + "\t" +
                               dr7.GetString(1));
                     Session["aad"] = dr7.GetString(0);
-                    pruu = dr7.GetString(0);
+                    prefix = dr7.GetString(0);
 
 
                 }
@@ -117,7 +117,7 @@ public partial class _Default : System.Web.UI.Page
 
     if (DropDownList3.SelectedValue == "Все")
     {
-      if (asd == false)
+      if (viv == false)
       {
         SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE org= @bassa ORDER BY nom DESC";
         SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE org= @bassa ORDER BY nomis DESC";
@@ -132,7 +132,7 @@ public partial class _Default : System.Web.UI.Page
     }
     if (DropDownList3.SelectedValue == "Не исполненные")
     {
-      if (asd == false)
+      if (viv == false)
       {
         SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0='' and org= @bassa ORDER BY nom DESC";
         SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0='' and org= @bassa ORDER BY nomis DESC";
@@ -148,7 +148,7 @@ public partial class _Default : System.Web.UI.Page
           
     if (DropDownList3.SelectedValue == "На контроле")
     {
-      if (asd == false)
+      if (viv == false)
       {
         SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE ktr=TRUE and org= @bassa ORDER BY nom DESC";
         SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE kon=TRUE and org= @bassa ORDER BY nomis DESC";
@@ -163,7 +163,7 @@ public partial class _Default : System.Web.UI.Page
     }
     if (DropDownList3.SelectedValue == "Исполненные")
     {
-      if (asd == false)
+      if (viv == false)
       {
         SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0<>'' and org= @bassa ORDER BY nom DESC";
         SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0<>'' and org= @bassa ORDER BY nomis DESC";
@@ -227,7 +227,7 @@ public partial class _Default : System.Web.UI.Page
 
                 {
                     Console.WriteLine(dr10.GetBoolean(0));
-                    bool asasa = dr10.GetBoolean(0);
+                    bool fstream = dr10.GetBoolean(0);
                 }
 
 
@@ -307,7 +307,7 @@ public partial class _Default : System.Web.UI.Page
 
                 {
                     Console.WriteLine(dr10.GetBoolean(0));
-                    bool asasa = dr10.GetBoolean(0);
+                    bool fstream = dr10.GetBoolean(0);
                 }
 
 
@@ -386,7 +386,7 @@ public partial class _Default : System.Web.UI.Page
 
                 {
                     Console.WriteLine(dr10.GetBoolean(0));
-                    bool asasa = dr10.GetBoolean(0);
+                    bool fstream = dr10.GetBoolean(0);
                 }
 
 

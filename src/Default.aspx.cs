@@ -10,9 +10,9 @@ public partial class _Default : Page
         Session["sese"] = "";
         Session["dese"] = 1;
 
-        string keyy;
-        string vv = "не задан";
-        bool viviv = true;
+        string prefix;
+        string parent = "не задан";
+        bool viv = true;
         Session["baas"] = 1m;
 
         using (Npgsql.NpgsqlConnection conn = new Npgsql.NpgsqlConnection(GetConnectionStringByName("DefaultConnection")))
@@ -30,8 +30,8 @@ public partial class _Default : Page
                     Console.WriteLine(dr.GetString(0) + "\t" +
                        dr.GetBoolean(1));
                     Session["aab"] = dr.GetString(0);
-                    vv = dr.GetString(0);
-                    viviv = dr.GetBoolean(1);
+                    parent = dr.GetString(0);
+                    viv = dr.GetBoolean(1);
                     Session["vivas"] = dr.GetBoolean(1);
                 }
             }
@@ -42,7 +42,7 @@ public partial class _Default : Page
             dr.Close();
 
             cmd = new Npgsql.NpgsqlCommand("SELECT text, parent FROM login9 where key = @vv and parent = '0_' ;", conn);
-            cmd.Parameters.AddWithValue("@vv", vv);
+            cmd.Parameters.AddWithValue("@vv", parent);
 
             dr = cmd.ExecuteReader();
 
@@ -52,7 +52,7 @@ public partial class _Default : Page
                 {
                     Console.WriteLine(dr.GetString(0) + "\t" +
                        dr.GetString(1)); Session["aad"] = dr.GetString(0);
-                    keyy = dr.GetString(0);
+                    prefix = dr.GetString(0);
                 }
             }
             else
@@ -83,7 +83,7 @@ public partial class _Default : Page
 
             if (DropDownList3.SelectedValue == "Все")
             {
-                if (viviv == false)
+                if (viv == false)
                 {
                     SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE org= @bassa ORDER BY nom DESC";
                     SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE org= @bassa ORDER BY nomis DESC";
@@ -98,7 +98,7 @@ public partial class _Default : Page
             }
             if (DropDownList3.SelectedValue == "Не исполненные")
             {
-                if (viviv == false)
+                if (viv == false)
                 {
                     SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0='' and org= @bassa ORDER BY nom DESC";
                     SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0='' and org= @bassa ORDER BY nomis DESC";
@@ -113,7 +113,7 @@ public partial class _Default : Page
             }
             if (DropDownList3.SelectedValue == "На контроле")
             {
-                if (viviv == false)
+                if (viv == false)
                 {
                     SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE ktr=TRUE and org= @bassa ORDER BY nom DESC";
                     SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE kon=TRUE and org= @bassa ORDER BY nomis DESC";
@@ -128,7 +128,7 @@ public partial class _Default : Page
             }
             if (DropDownList3.SelectedValue == "Исполненные")
             {
-                if (viviv == false)
+                if (viv == false)
                 {
                     SqlDataSource1.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dkk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dkk0, 'DD.MM.YYYY') END) AS dkk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM vx WHERE dsnk0<>'' and org= @bassa ORDER BY nom DESC";
                     SqlDataSource2.SelectCommand = "SELECT *, (CASE WHEN  datt0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(datt0, 'DD.MM.YYYY') END) AS datt, (CASE WHEN  dsk0='' THEN to_date('01.01.1900', 'DD.MM.YYYY') ELSE to_date(dsk0, 'DD.MM.YYYY') END) AS dsk, (CASE WHEN  nmestonah ~ '^[0-9]+$' THEN to_number(nmestonah, '9999999999') ELSE to_number('0', '9999999999') END) AS nmm FROM ish WHERE datisp0<>'' and org= @bassa ORDER BY nomis DESC";
